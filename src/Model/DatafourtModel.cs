@@ -1,0 +1,8 @@
+namespace webHookApi.Model
+{
+    public class DatafourtModel
+    {
+        public int Id { get; set; }
+        public int Number { get; set; }
+    }
+}

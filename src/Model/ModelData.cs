@@ -1,0 +1,8 @@
+namespace webHookApi.Model
+{
+    public class ModelData
+    {
+        public string FromAddress { get; set; }
+        public string BodyPlain { get; set; }
+    }
+}
