@@ -116,6 +116,7 @@ namespace webHookApi.Controllers
         {
             try
             {
+                using var transaction = _webHookDb.Database.BeginTransaction();
                 var item = _webHookDb.datafourts.FirstOrDefault();
                 if (item != null)
                 {
@@ -128,10 +129,12 @@ namespace webHookApi.Controllers
                     AppletNumber = 4
                 });
                 _webHookDb.SaveChanges();
+                transaction.Commit();
                 return Ok("ok");
             }
             catch (Exception ex)
             {
+                _webHookDb.ChangeTracker.Clear();
                 _webHookDb.Logs.Add(new Log
                 {
                     Messsage = ex.Message
@@ -170,6 +173,7 @@ namespace webHookApi.Controllers
         {
             try
             {
+                using var transaction = _webHookDb.Database.BeginTransaction();
                 var item = _webHookDb.dataThirds.FirstOrDefault();
                 if (item != null)
                 {
@@ -182,10 +186,12 @@ namespace webHookApi.Controllers
                     AppletNumber = 3
                 });
                 _webHookDb.SaveChanges();
+                transaction.Commit();
                 return Ok("ok");
             }
             catch (Exception ex)
             {
+                _webHookDb.ChangeTracker.Clear();
                 _webHookDb.Logs.Add(new Log
                 {
                     Messsage = ex.Message
@@ -203,6 +209,7 @@ namespace webHookApi.Controllers
         {
             try
             {
+                using var transaction = _webHookDb.Database.BeginTransaction();
                 var item = _webHookDb.dataSeconds.FirstOrDefault();
                 if (item != null)
                 {
@@ -216,10 +223,12 @@ namespace webHookApi.Controllers
                     AppletNumber = 2
                 });
                 _webHookDb.SaveChanges();
+                transaction.Commit();
                 return Ok("ok");
             }
             catch (Exception ex)
             {
+                _webHookDb.ChangeTracker.Clear();
                 _webHookDb.Logs.Add(new Log
                 {
                     Messsage = ex.Message
@@ -235,6 +244,7 @@ namespace webHookApi.Controllers
 
             try
             {
+                using var transaction = _webHookDb.Database.BeginTransaction();
                 var item = _webHookDb.dataFirstApps.FirstOrDefault();
                 if (item != null)
                 {
@@ -247,10 +257,12 @@ namespace webHookApi.Controllers
                     AppletNumber = 1
                 });
                 _webHookDb.SaveChanges();
+                transaction.Commit();
                 return Ok("ok");
             }
             catch (Exception ex)
             {
+                _webHookDb.ChangeTracker.Clear();
                 _webHookDb.Logs.Add(new Log
                 {
                     Messsage = ex.Message
@@ -304,6 +316,7 @@ namespace webHookApi.Controllers
             }
             catch (Exception ex)
             {
+                _webHookDb.ChangeTracker.Clear();
                 _webHookDb.Logs.Add(new Log
                 {
                     Messsage = ex.Message
