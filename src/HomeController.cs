@@ -60,13 +60,11 @@ namespace webHookApi.Controllers
             var dataApps = _webHookDb.dataFirstApps.ToList();
             foreach (var item in dataApps)
             {
+                dataFirstAppModels.Add(new DataFirstAppModel
                 {
-                    dataFirstAppModels.Add(new DataFirstAppModel
-                    {
-                        Text = item.Text,
-                        Id = item.AppletNumber
-                    });
-                }
+                    Text = item.Text,
+                    Id = item.AppletNumber
+                });
             }
             return new JsonResult(dataFirstAppModels);
 
@@ -79,14 +77,12 @@ namespace webHookApi.Controllers
             var dataApps = _webHookDb.dataSeconds.ToList();
             foreach (var item in dataApps)
             {
+                dataSecondModels.Add(new DataSecondModel
                 {
-                    dataSecondModels.Add(new DataSecondModel
-                    {
-                        Text = item.Text,
-                        Number = item.Number,
-                        Id = item.AppletNumber
-                    });
-                }
+                    Text = item.Text,
+                    Number = item.Number,
+                    Id = item.AppletNumber
+                });
             }
             return new JsonResult(dataSecondModels);
 
@@ -99,13 +95,11 @@ namespace webHookApi.Controllers
             var dataApps = _webHookDb.datafourts.ToList();
             foreach (var item in dataApps)
             {
+                dataforutModels.Add(new DatafourtModel
                 {
-                    dataforutModels.Add(new DatafourtModel
-                    {
-                        Number = item.Number,
-                        Id = item.AppletNumber
-                    });
-                }
+                    Number = item.Number,
+                    Id = item.AppletNumber
+                });
             }
             return new JsonResult(dataforutModels);
 
@@ -154,13 +148,11 @@ namespace webHookApi.Controllers
             var dataApps = _webHookDb.dataThirds.ToList();
             foreach (var item in dataApps)
             {
+                datathirdModels.Add(new DataThirdModel
                 {
-                    datathirdModels.Add(new DataThirdModel
-                    {
-                        Number = item.Number,
-                        Id = item.AppletNumber
-                    });
-                }
+                    Number = item.Number,
+                    Id = item.AppletNumber
+                });
             }
             return new JsonResult(datathirdModels);
 
