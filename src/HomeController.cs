@@ -91,17 +91,17 @@ namespace webHookApi.Controllers
         [Route("GetDatafourthApp")]
         public IActionResult GetDatafourthApp()
         {
-            List<DatafourtModel> dataforutModels = new List<DatafourtModel>();
+            List<DatafourtModel> datafourtModels = new List<DatafourtModel>();
             var dataApps = _webHookDb.datafourts.ToList();
             foreach (var item in dataApps)
             {
-                dataforutModels.Add(new DatafourtModel
+                datafourtModels.Add(new DatafourtModel
                 {
                     Number = item.Number,
                     Id = item.AppletNumber
                 });
             }
-            return new JsonResult(dataforutModels);
+            return new JsonResult(datafourtModels);
 
         }
         [HttpPost]
